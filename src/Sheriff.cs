@@ -28,12 +28,12 @@ public class Sheriff : MonoBehaviour
         this.sheriffStage = i;
     }
 
-    public void AddSheriffStage(int i = 0)
+    public void AddSheriffStage(int i = 1)
     {
         this.sheriffStage += i;
     }
 
-    public void SubSheriffStage(int i = 0)
+    public void SubSheriffStage(int i = 1)
     {
         this.sheriffStage -= i;
     }
