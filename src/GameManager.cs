@@ -277,11 +277,6 @@ public class GameManager : MonoBehaviour
 					// difficulty 1 the factor is 1.0, with 3 it is 2.0. For example, 3 people at
 					// lowPrice 4 on difficulty 3 takes off 3*8 = 24.
 					marketPriceClass.SetJobWages(i, marketPriceClass.GetJobWages(i) - amountOfPeople * (int)(lowPrice * (gameDifficulty * 0.5f + 0.5f)));
-					// Wages are clamped so they never go below zero after the drop.
-					if (marketPriceClass.GetJobWages(i) <= 0)
-					{
-						marketPriceClass.SetJobWages(i, 0);
-					}
 				}
 				else if (i != 5 && controlClass.jobRegions.locationRegion[i].GetComponent<Region>().GetAmountOfPeople() >= 1)
 				{
@@ -290,6 +285,11 @@ public class GameManager : MonoBehaviour
 				else if (i != 5)
 				{
 					marketPriceClass.SetJobWages(i, marketPriceClass.GetJobWages(i) + 1);
+				}
+				// Wages are clamped so they never go below zero after the drop or the loss of 1.
+				if (marketPriceClass.GetJobWages(i) <= 0)
+				{
+					marketPriceClass.SetJobWages(i, 0);
 				}
 			}
 			else
