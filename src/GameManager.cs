@@ -94,8 +94,8 @@ public class GameManager : MonoBehaviour
 		{
 			agentList[i].EndEpisodeUnit();
 		}
-		// Only wage slots 0..4 are restored to their original values.
-		for (int i = 0; i < 5; i++)
+		// Wage slots 1..5 are restored to their original values.
+		for (int i = 1; i <= 5; i++)
 		{
 			marketPriceClass.SetJobWages(i, marketPriceClass.GetJobWagesOG(i));
 		}
