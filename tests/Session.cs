@@ -37,7 +37,7 @@ public class Session
     public string Look() => Play("look");
 
     // Chooses in the menu, presses Play and waits for the first human's turn.
-    public string StartGame(params string[] menu) => Play(menu.Concat(new[] { "press Canvas/Start", "press Canvas/StartPanel/Play", "wait 4" }).ToArray());
+    public string StartGame(params string[] menu) => Play(new[] { "press Canvas/Start" }.Concat(menu).Concat(new[] { "press Canvas/StartPanel/Play", "wait 4" }).ToArray());
 
     public static T Find<T>() => Engine.Components<T>().First();
     public GameManager Manager => Find<GameManager>();
