@@ -118,7 +118,7 @@ public static class Host
         Transform found = Engine.Objects().FirstOrDefault(o => o.transform.parent == null && o.name == names[0])?.transform;
         foreach (string name in names.Skip(1))
         {
-            found = Enumerable.Range(0, found?.childCount ?? 0).Select(found.GetChild).FirstOrDefault(c => c.gameObject.name == name);
+            found = Enumerable.Range(0, found?.childCount ?? 0).Select(i => found.GetChild(i)).FirstOrDefault(c => c.gameObject.name == name);
         }
         return found?.gameObject;
     }

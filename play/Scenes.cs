@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    public static readonly string[] Colours = { "red", "blue", "yellow", "green", "orange", "purple" };
+    static readonly string[] Colours = { "red", "blue", "yellow", "green", "orange", "purple" };
 
     public static void Register()
     {
