@@ -144,10 +144,10 @@ public class AgentUnit : Agent
         region = action + 1;
         if (region == 5 && gameManager.GetComponent<Sheriff>().GetSheriffStage() == gameManager.GetComponent<Sheriff>().GetSheriffMaxStage() - 1)
         {
-            region = Random.Range(0, 5);
+            region = Random.Range(1, 6);
             if (region == 5)
             {
-                region = Random.Range(0, 5);
+                region = Random.Range(1, 6);
             }
         }
 
@@ -159,14 +159,14 @@ public class AgentUnit : Agent
         float Reward;
         if (gameManager.GetRound() == 1)
         {
-            // Round 1 charges no travel cost.
-            Reward = (marketPriceClass.GetJobWages(region) - min) / (max - min);
+            // Round 1 charges no travel cost. When all wages are equal the range is taken as 1.
+            Reward = (marketPriceClass.GetJobWages(region) - min) / (max == min ? 1 : max - min);
         }
         else
         {
             // Route cost is divided by 24, the same scale used in the observations. Wage 40, cost
             // 12, min 10, max 50 gives (40 - 0.5 - 10) / 40 = 0.7375.
-            Reward = (marketPriceClass.GetJobWages(region) - (control.RouteCostCheck(unit.GetCurrentRegion(), region) / 24f) - min) / (max - min);
+            Reward = (marketPriceClass.GetJobWages(region) - (control.RouteCostCheck(unit.GetCurrentRegion(), region) / 24f) - min) / (max == min ? 1 : max - min);
         }
 
         if (region == 5 && gameManager.GetComponent<Sheriff>().GetSheriffStage() == gameManager.GetComponent<Sheriff>().GetSheriffMaxStage() - 1)

@@ -57,6 +57,25 @@ public class BotTests
         float wage = game.Market.GetJobWages(2);
         agent.OnActionReceived(new ActionBuffers(new[] { 1 }));
         Assert.Equal(0.75f + (wage - 12 / 24f - 10) / 40f, agent.GetCumulativeReward(), 4);
+
+        // One stage below the sheriff's maximum, region 5 is drawn again among regions 1 to 5.
+        Sheriff sheriff = game.Manager.GetComponent<Sheriff>();
+        for (int i = 0; i < 10; i++)
+        {
+            sheriff.SetSheriffStage(sheriff.GetSheriffMaxStage() - 1);
+            agent.OnActionReceived(new ActionBuffers(new[] { 4 }));
+            Assert.InRange(game.Unit(1).GetCurrentRegion(), 1, 5);
+        }
+
+        // Equal wages: the reward's range of 0 counts as 1.
+        game.Play("wait 0.02");
+        game.Manager.NextTurn();
+        foreach (int region in Enumerable.Range(1, 5)) game.Market.SetJobWages(region, 30);
+        game.Play("wait 0.02");
+        game.Manager.SetRound(1);
+        float reward = agent.GetCumulativeReward();
+        agent.OnActionReceived(new ActionBuffers(new[] { 0 }));
+        Assert.Equal(reward, agent.GetCumulativeReward());
     }
 
     [Fact]
