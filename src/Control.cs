@@ -343,8 +343,10 @@ public class Control : MonoBehaviour
             }
         }
         // A click outside every region, or a unit with no actions left, ends the move attempt by
-        // clearing the selection.
-        selectedUnit = null;
+        // clearing the selection, unless a move is waiting on confirmation.
+        if (!confirmationing) {
+            selectedUnit = null;
+        }
     }
 
     public void ConfirmMove() {

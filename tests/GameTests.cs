@@ -66,6 +66,10 @@ public class GameTests
         game.Play("key Escape");
         game.ClickAt(game.Unit(2).transform.position);
         Assert.Null(game.Control.GetSelectedUnit());
+
+        game.ClickAt(start);
+        Assert.DoesNotContain("Error", game.Play("key Alpha1", "click 10 12", "click 30 30", "key Space"));
+        Assert.True(Inside(unit, 2));
     }
 
     [Fact]
