@@ -431,12 +431,11 @@ public class GameManager : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// The current player gets region i's wage once for every unit they own, wherever those units
-	/// are. A player with 3 units collects 3 * wage from every region they occupy.
+	/// The current player gets region i's wage once for every unit they own in region i.
 	/// </summary>
 	public void PaidOut(int i = 0){
 		for (int z = 0; z < controlClass.unitList.Length; z++){
-			if (controlClass.unitList[z].GetPlayerNo() == currentPlayerNo){
+			if (controlClass.unitList[z].GetPlayerNo() == currentPlayerNo && controlClass.unitList[z].GetCurrentRegion() == i){
 				playersClass.playerList[currentPlayerNo - 1].GetComponent<Player>().AddMoney(marketPriceClass.GetJobWages(i));
 			}
 		}
