@@ -45,7 +45,7 @@ public class Players : MonoBehaviour
     public void InitialPlayer(int numberOfPlayers = 4)
     {
         // Picks, in list order, the non-null creations, skipping null slots. Each slot x looks
-        // only from index x on and rejects the creation already chosen for slot x - 1.
+        // only from index x on and rejects a creation already chosen for an earlier slot.
         PlayerCreation[] arrangedPlayerCreationList = new PlayerCreation[numberOfPlayers];
 
         for (int x = 0; x < arrangedPlayerCreationList.Length; x++)
@@ -56,7 +56,7 @@ public class Players : MonoBehaviour
                 {
 
                     if (PlayerSceneConnector.playerCreationsList[i] != null && arrangedPlayerCreationList[x] == null
-                    && PlayerSceneConnector.playerCreationsList[i] != arrangedPlayerCreationList[x - 1])
+                    && System.Array.IndexOf(arrangedPlayerCreationList, PlayerSceneConnector.playerCreationsList[i]) < 0)
                     {
                         arrangedPlayerCreationList[x] = PlayerSceneConnector.playerCreationsList[i];
                     }

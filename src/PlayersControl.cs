@@ -43,9 +43,10 @@ public class PlayersControl : MonoBehaviour
         // 1. Add
         for (int i = 0; i < playerList.transform.childCount; i++)
         {
-            // Registers each child panel once; a child with no PlayerCreation adds a null entry,
-            // which the count below skips.
-            if (!playerCreationsList.Contains(playerList.transform.GetChild(i).GetComponent<PlayerCreation>()))
+            // Registers each child panel once. A panel being deleted is skipped: Destroy takes
+            // effect only at the end of the frame, so it is still a child here.
+            if (!playerCreationsList.Contains(playerList.transform.GetChild(i).GetComponent<PlayerCreation>())
+                && !playerList.transform.GetChild(i).GetComponent<PlayerCreation>().deleteOrder)
             {
                 playerCreationsList.Add(playerList.transform.GetChild(i).GetComponent<PlayerCreation>());
 
@@ -78,14 +79,14 @@ public class PlayersControl : MonoBehaviour
         // 1.3 For loop to add playerCreation based on the arr element number
         for (int element = 0; element < playerCreationsArr.Length; element++)
         {
-            // Fills each slot with the last non-null panel from index element on that differs from
-            // the previous slot. For example, with list [A, B, C] and three slots, the array
-            // becomes [A, B, C].
+            // Fills each slot with the first non-null panel from index element on that is in no
+            // earlier slot. For example, with list [A, B, C] and three slots, the array becomes
+            // [A, B, C].
             for (int player = element; player < playerCreationsList.Count; player++)
             {
                 if (element != 0)
                 {
-                    if (playerCreationsList[player] != null && playerCreationsArr[element] == null && playerCreationsList[player] != playerCreationsArr[element-1])
+                    if (playerCreationsList[player] != null && playerCreationsArr[element] == null && System.Array.IndexOf(playerCreationsArr, playerCreationsList[player]) < 0)
                     {
                         playerCreationsArr[element] = playerCreationsList[player];
                     }
