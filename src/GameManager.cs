@@ -90,9 +90,13 @@ public class GameManager : MonoBehaviour
 
 	private void resetWorld()
 	{
+		// A human player's unit has no agent, so its slot is null.
 		for (int i = 0; i < agentList.Length; i++)
 		{
-			agentList[i].EndEpisodeUnit();
+			if (agentList[i] != null)
+			{
+				agentList[i].EndEpisodeUnit();
+			}
 		}
 		// Wage slots 1..5 are restored to their original values.
 		for (int i = 1; i <= 5; i++)

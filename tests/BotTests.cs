@@ -102,6 +102,16 @@ public class BotTests
     }
 
     [Fact]
+    public void TrainingWithAHumanPlayerResetsToo()
+    {
+        game.StartGame("toggle Canvas/Players/PlayerPanel2/Bot on", "choose Canvas/StartPanel/Mode 1", "type Canvas/StartPanel/MaxTurns 1");
+        string log = game.Play("key Alpha2", "press Canvas/NextTurnPanel/NextTurn", "wait 1");
+        Assert.DoesNotContain("Error", log);
+        Assert.Contains("2 --> ", log);
+        Assert.Equal((1, 100), (game.Manager.GetRound(), game.Player(2).GetMoney()));
+    }
+
+    [Fact]
     public void ResetRestoresWagesMoneyWorkersHeadCountsAndSheriff()
     {
         StartTraining(2, "1");
