@@ -40,7 +40,6 @@ public class PlayersControl : MonoBehaviour
     
     public void UpdatePlayerList()
     {
-        // 1. Add
         for (int i = 0; i < playerList.transform.childCount; i++)
         {
             // Registers each child panel once. A panel being deleted is skipped: Destroy takes
@@ -50,7 +49,6 @@ public class PlayersControl : MonoBehaviour
             {
                 playerCreationsList.Add(playerList.transform.GetChild(i).GetComponent<PlayerCreation>());
 
-                // 1.0.1 If this playerCreation, player = 0 | 1
                 if (i == 0 || i == 1)
                 {
                     // The first two panels have their fourth child hidden, so at least two players
@@ -59,9 +57,7 @@ public class PlayersControl : MonoBehaviour
                 }
             }
         }
-        
-        // 1.1 Assign to static class
-        
+
         MainMenu.numberPlayer = 0;
         // Counts only live entries; destroyed panels compare equal to null in Unity, so they are
         // not counted.
@@ -73,10 +69,8 @@ public class PlayersControl : MonoBehaviour
             }
         }
 
-        // 1.2 Change playerList arr size
         playerCreationsArr = new PlayerCreation[MainMenu.numberPlayer];
-        
-        // 1.3 For loop to add playerCreation based on the arr element number
+
         for (int element = 0; element < playerCreationsArr.Length; element++)
         {
             // Fills each slot with the first non-null panel from index element on that is in no
@@ -100,18 +94,17 @@ public class PlayersControl : MonoBehaviour
                 }
             }
         }
-        
-        // 1.4 If this playerCreation(1, 2, 3, 4), then change playerCreation UI
+
         for (int i = 0; i < playerCreationsArr.Length; i++)
         {
             if (i == 0)
-            {   // 1.4.0 Up adjustment
+            {
                 // The first panel keeps its position and anchors the others.
                 playerCreationsArr[i].transform.position = new Vector3(playerCreationsArr[i].transform.position.x,
                     playerCreationsArr[i].transform.position.y, playerCreationsArr[i].transform.position.z);
             } 
             else
-            {   // 1.4.1 Low adjustment
+            {
                 // Stacks panel i below the first one by i panel heights, scaled by
                 // Screen.height/432, minus a 3.5 gap. For example, with height 60 on a 864 px
                 // screen, panel 2 sits 2*60*2+3.5 = 243.5 below it.
