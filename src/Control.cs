@@ -374,7 +374,7 @@ public class Control : MonoBehaviour
             // Add amount of people on new region
             jobRegions.locationRegion[selectedRegion].GetComponent<Region>().AddAmountOfPeople(1);
             // Sub amount of people from original region
-            jobRegions.locationRegion[selectedUnit.GetOriginRegion()].GetComponent<Region>().SubAmountOfPeoeple(1);
+            jobRegions.locationRegion[selectedUnit.GetOriginRegion()].GetComponent<Region>().SubAmountOfPeople(1);
 
             // Deduct money from player and save travel cost
             _currentPlayer.GetComponent<Player>().SubMoney(_routeCost);
@@ -413,7 +413,7 @@ public class Control : MonoBehaviour
         // If unit moved to another region
         if (selectedUnit.transform.position != selectedUnit.GetOriginPosition()) {
             // Sub amount of people from new region
-            jobRegions.locationRegion[selectedUnit.currentRegion].GetComponent<Region>().SubAmountOfPeoeple(1);
+            jobRegions.locationRegion[selectedUnit.currentRegion].GetComponent<Region>().SubAmountOfPeople(1);
             // Add amount of people on old region
             jobRegions.locationRegion[selectedUnit.GetOriginRegion()].GetComponent<Region>().AddAmountOfPeople(1);
 

@@ -110,10 +110,10 @@ public class GameOver : MonoBehaviour
         }
         // The fade itself runs in Update; this coroutine only opens the panel, plays the sound and
         // later hides ActionPanel.
-        StartCoroutine(GameOverPanelAppearandDisappear(2f));
+        StartCoroutine(GameOverPanelAppearAndDisappear(2f));
     }
 
-    IEnumerator GameOverPanelAppearandDisappear(float delay)
+    IEnumerator GameOverPanelAppearAndDisappear(float delay)
     {
         GameOverPanel.SetActive(true);
         gameOverFadeIn = true;

@@ -25,7 +25,7 @@ public class Region : MonoBehaviour
         this.amountOfPeople += amount;
     }
 
-    public void SubAmountOfPeoeple(int amount = 0)
+    public void SubAmountOfPeople(int amount = 0)
     {
         this.amountOfPeople -= amount;
     }
@@ -45,12 +45,12 @@ public class Region : MonoBehaviour
         return this.lowPrice;
     }
 
-    public void SetUpPirce(int i = 0)
+    public void SetUpPrice(int i = 0)
     {
         this.upPrice = i;
     }
 
-    public void SetLowPirce(int i = 0)
+    public void SetLowPrice(int i = 0)
     {
         this.lowPrice = i;
     }
