@@ -13,7 +13,7 @@ public class AgentUnit : Agent
     public Regions jobRegions;
     float count;
     float sumReward;
-    float[] c = new float[5];
+    float[] wages = new float[5];
     float win;
     float lose;
     float max;
@@ -45,35 +45,35 @@ public class AgentUnit : Agent
             if (unit.GetPlayerNo() == gameManager.GetCurrentPlayerNo())
             {
                 // Raw wages for regions 1 to 5 are read first to find their minimum and maximum.
-                c[0] = marketPriceClass.GetJobWages(1);
-                c[1] = marketPriceClass.GetJobWages(2);
-                c[2] = marketPriceClass.GetJobWages(3);
-                c[3] = marketPriceClass.GetJobWages(4);
-                c[4] = marketPriceClass.GetJobWages(5);
-                max = c[0];
-                min = c[0];
+                wages[0] = marketPriceClass.GetJobWages(1);
+                wages[1] = marketPriceClass.GetJobWages(2);
+                wages[2] = marketPriceClass.GetJobWages(3);
+                wages[3] = marketPriceClass.GetJobWages(4);
+                wages[4] = marketPriceClass.GetJobWages(5);
+                max = wages[0];
+                min = wages[0];
                 max_id = 0;
                 for (int i = 0; i < 5; i++)
                 {
                     // Using <= sends ties to the later region in max_id.
-                    if (max <= c[i])
+                    if (max <= wages[i])
                     {
-                        max = c[i];
+                        max = wages[i];
                         max_id = i;
                     }
 
-                    if (min >= c[i])
+                    if (min >= wages[i])
                     {
-                        min = c[i];
+                        min = wages[i];
                     }
                 }
                 // The divisor is max, not max - min. For wages 10, 20, 30, 40, 50 this gives 0,
                 // 0.2, 0.4, 0.6, 0.8.
-                c[0] = (marketPriceClass.GetJobWages(1) - min) / max;
-                c[1] = (marketPriceClass.GetJobWages(2) - min) / max;
-                c[2] = (marketPriceClass.GetJobWages(3) - min) / max;
-                c[3] = (marketPriceClass.GetJobWages(4) - min) / max;
-                c[4] = (marketPriceClass.GetJobWages(5) - min) / max;
+                wages[0] = (marketPriceClass.GetJobWages(1) - min) / max;
+                wages[1] = (marketPriceClass.GetJobWages(2) - min) / max;
+                wages[2] = (marketPriceClass.GetJobWages(3) - min) / max;
+                wages[3] = (marketPriceClass.GetJobWages(4) - min) / max;
+                wages[4] = (marketPriceClass.GetJobWages(5) - min) / max;
                 RequestDecision();
             }
         }
@@ -82,32 +82,32 @@ public class AgentUnit : Agent
             // Outside ML mode, decisions also stop once the round passes the maximum turn count.
             if (unit.GetPlayerNo() == gameManager.GetCurrentPlayerNo() && gameManager.GetRound() <= gameManager.GetMaxTurn())
             {
-                c[0] = marketPriceClass.GetJobWages(1);
-                c[1] = marketPriceClass.GetJobWages(2);
-                c[2] = marketPriceClass.GetJobWages(3);
-                c[3] = marketPriceClass.GetJobWages(4);
-                c[4] = marketPriceClass.GetJobWages(5);
-                max = c[0];
-                min = c[0];
+                wages[0] = marketPriceClass.GetJobWages(1);
+                wages[1] = marketPriceClass.GetJobWages(2);
+                wages[2] = marketPriceClass.GetJobWages(3);
+                wages[3] = marketPriceClass.GetJobWages(4);
+                wages[4] = marketPriceClass.GetJobWages(5);
+                max = wages[0];
+                min = wages[0];
                 max_id = 0;
                 for (int i = 0; i < 5; i++)
                 {
-                    if (max <= c[i])
+                    if (max <= wages[i])
                     {
-                        max = c[i];
+                        max = wages[i];
                         max_id = i;
                     }
 
-                    if (min >= c[i])
+                    if (min >= wages[i])
                     {
-                        min = c[i];
+                        min = wages[i];
                     }
                 }
-                c[0] = (marketPriceClass.GetJobWages(1) - min) / max;
-                c[1] = (marketPriceClass.GetJobWages(2) - min) / max;
-                c[2] = (marketPriceClass.GetJobWages(3) - min) / max;
-                c[3] = (marketPriceClass.GetJobWages(4) - min) / max;
-                c[4] = (marketPriceClass.GetJobWages(5) - min) / max;
+                wages[0] = (marketPriceClass.GetJobWages(1) - min) / max;
+                wages[1] = (marketPriceClass.GetJobWages(2) - min) / max;
+                wages[2] = (marketPriceClass.GetJobWages(3) - min) / max;
+                wages[3] = (marketPriceClass.GetJobWages(4) - min) / max;
+                wages[4] = (marketPriceClass.GetJobWages(5) - min) / max;
                 RequestDecision();
             }
         }
@@ -192,11 +192,11 @@ public class AgentUnit : Agent
     /// </summary>
     public override void CollectObservations(VectorSensor sensor)
     {
-        sensor.AddObservation(c[0]);
-        sensor.AddObservation(c[1]);
-        sensor.AddObservation(c[2]);
-        sensor.AddObservation(c[3]);
-        sensor.AddObservation(c[4]);
+        sensor.AddObservation(wages[0]);
+        sensor.AddObservation(wages[1]);
+        sensor.AddObservation(wages[2]);
+        sensor.AddObservation(wages[3]);
+        sensor.AddObservation(wages[4]);
 
 
         sensor.AddObservation(region_0);
