@@ -443,43 +443,43 @@ public class Control : MonoBehaviour
     /// difficulty 3 gives 2.0x. The result is truncated to an int, so a base of 3 at difficulty 2
     /// gives 4.
     /// </summary>
-    public int RouteCostCheck(int _selectedUnit = 0, int _selectedRegion = 0) {
+    public int RouteCostCheck(int _currentRegion = 0, int _selectedRegion = 0) {
         // Same region
-        if (_selectedUnit == _selectedRegion) {
+        if (_currentRegion == _selectedRegion) {
             return 0;
         }
 
         // Short route cost
-        if ((_selectedUnit == 1 || _selectedUnit == 2) && (_selectedRegion == 1 || _selectedRegion == 2)
-        || ((_selectedUnit == 3 || _selectedUnit == 4) && (_selectedRegion == 3 || _selectedRegion == 4)) && (_selectedRegion != _selectedUnit)) {
+        if ((_currentRegion == 1 || _currentRegion == 2) && (_selectedRegion == 1 || _selectedRegion == 2)
+        || ((_currentRegion == 3 || _currentRegion == 4) && (_selectedRegion == 3 || _selectedRegion == 4)) && (_selectedRegion != _currentRegion)) {
             return (int)(jobRegions.shortRoute * (gameManager.GetGameDifficulty() * 0.5f + 0.5f));
         }
         // Long route cost
-        else if ((_selectedUnit == 1 || _selectedUnit == 3) && (_selectedRegion == 1 || _selectedRegion == 3)
-        || ((_selectedUnit == 2 || _selectedUnit == 4) && (_selectedRegion == 2 || _selectedRegion == 4)) && (_selectedRegion != _selectedUnit)) {
+        else if ((_currentRegion == 1 || _currentRegion == 3) && (_selectedRegion == 1 || _selectedRegion == 3)
+        || ((_currentRegion == 2 || _currentRegion == 4) && (_selectedRegion == 2 || _selectedRegion == 4)) && (_selectedRegion != _currentRegion)) {
             return (int)(jobRegions.longRoute * (gameManager.GetGameDifficulty() * 0.5f + 0.5f));
         }
         // Diagonal route cost
-        else if ((_selectedUnit == 1 || _selectedUnit == 4) && (_selectedRegion == 1 || _selectedRegion == 4)
-        || ((_selectedUnit == 2 || _selectedUnit == 3) && (_selectedRegion == 2 || _selectedRegion == 3)) && (_selectedRegion != _selectedUnit)) {
+        else if ((_currentRegion == 1 || _currentRegion == 4) && (_selectedRegion == 1 || _selectedRegion == 4)
+        || ((_currentRegion == 2 || _currentRegion == 3) && (_selectedRegion == 2 || _selectedRegion == 3)) && (_selectedRegion != _currentRegion)) {
             return (int)(jobRegions.diagonalRoute * (gameManager.GetGameDifficulty() * 0.5f + 0.5f));
         }
         // Special short route cost
-        else if ((_selectedUnit == 5 || _selectedUnit == 1) && (_selectedRegion == 5 || _selectedRegion == 1)
-        || ((_selectedUnit == 5 || _selectedUnit == 4) && (_selectedRegion == 5 || _selectedRegion == 4)) && (_selectedRegion != _selectedUnit)) {
+        else if ((_currentRegion == 5 || _currentRegion == 1) && (_selectedRegion == 5 || _selectedRegion == 1)
+        || ((_currentRegion == 5 || _currentRegion == 4) && (_selectedRegion == 5 || _selectedRegion == 4)) && (_selectedRegion != _currentRegion)) {
             return (int)(jobRegions.specialShortRoute * (gameManager.GetGameDifficulty() * 0.5f + 0.5f));
         }
         // Special diagonal route cost
-        else if ((_selectedUnit == 5 || _selectedUnit == 2) && (_selectedRegion == 5 || _selectedRegion == 2)
-        || ((_selectedUnit == 5 || _selectedUnit == 3) && (_selectedRegion == 5 || _selectedRegion == 3)) && (_selectedRegion != _selectedUnit)) {
+        else if ((_currentRegion == 5 || _currentRegion == 2) && (_selectedRegion == 5 || _selectedRegion == 2)
+        || ((_currentRegion == 5 || _currentRegion == 3) && (_selectedRegion == 5 || _selectedRegion == 3)) && (_selectedRegion != _currentRegion)) {
             return (int)(jobRegions.specialDiagonalRoute * (gameManager.GetGameDifficulty() * 0.5f + 0.5f));
         }
         // Starter short route cost
-        else if ((_selectedUnit == 0 && _selectedRegion != 5 && gameManager.GetRound() != 1)) {
+        else if ((_currentRegion == 0 && _selectedRegion != 5 && gameManager.GetRound() != 1)) {
             return (int)(jobRegions.starterShortRoute * (gameManager.GetGameDifficulty() * 0.5f + 0.5f));
         }
         // Starter special route cost
-        else if ((_selectedUnit == 0 && _selectedRegion == 5 && gameManager.GetRound() != 1)) {
+        else if ((_currentRegion == 0 && _selectedRegion == 5 && gameManager.GetRound() != 1)) {
             return (int)(jobRegions.starterSpecialRoute * (gameManager.GetGameDifficulty() * 0.5f + 0.5f));
         }
 

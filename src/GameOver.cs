@@ -72,7 +72,7 @@ public class GameOver : MonoBehaviour
 
         // Stable descending sort on money, so players with equal money keep their player-list
         // order and the earlier one gets the higher rank.
-        playerList = playerList.OrderByDescending(money => money.GetComponent<Player>().money).ToArray();
+        playerList = playerList.OrderByDescending(player => player.GetComponent<Player>().money).ToArray();
 
         playerRanksList = new GameObject[gameManagerClass.GetNumberPlayer()];
 

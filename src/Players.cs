@@ -107,19 +107,19 @@ public class Players : MonoBehaviour
             // Bars go down by 25 per player below a first offset of prefab height plus 2 ×
             // (Screen.height / 432). That division is on integers, so at a screen height of 1080
             // the extra term is 4, not 5.
-            GameObject spawnPoint = Instantiate(playerBarPrefab, new Vector3(-50, 0 - (playerBarPrefab.gameObject.GetComponent<RectTransform>().rect.height + 2f*(Screen.height/432)) - (x*25), 0), Quaternion.identity);
-            spawnPoint.transform.SetParent(parentTransform, false);
+            GameObject playerBar = Instantiate(playerBarPrefab, new Vector3(-50, 0 - (playerBarPrefab.gameObject.GetComponent<RectTransform>().rect.height + 2f*(Screen.height/432)) - (x*25), 0), Quaternion.identity);
+            playerBar.transform.SetParent(parentTransform, false);
 
-            spawnPoint.GetComponent<UnityEngine.UI.Image>().material = playerList[x].GetComponent<Player>().GetPlayerColor();
+            playerBar.GetComponent<UnityEngine.UI.Image>().material = playerList[x].GetComponent<Player>().GetPlayerColor();
 
             // Colour code 2 gets black text on its bar, unlike every other colour.
             if(playerList[x].GetComponent<Player>().color == 2){
-                spawnPoint.transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().color = Color.black;
-                spawnPoint.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().color = Color.black;
+                playerBar.transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().color = Color.black;
+                playerBar.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().color = Color.black;
             }
 
-            spawnPoint.transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = playerList[x].GetComponent<Player>().playerTitle;
-            spawnPoint.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().text = playerList[x].GetComponent<Player>().GetMoney().ToString();
+            playerBar.transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = playerList[x].GetComponent<Player>().playerTitle;
+            playerBar.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().text = playerList[x].GetComponent<Player>().GetMoney().ToString();
         }
     }
 
