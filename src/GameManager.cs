@@ -422,12 +422,12 @@ public class GameManager : MonoBehaviour
 	{
 		for (int i = 0; i < controlClass.unitList.Length; i++)
 		{
-			if (controlClass.unitList[i].GetComponent<Unit>().GetPlayerNo() != currentPlayerNo && !playersClass.playerList[controlClass.unitList[i].GetComponent<Unit>().GetPlayerNo() - 1].GetComponent<Player>().GetBot())
+			if (controlClass.unitList[i].GetPlayerNo() != currentPlayerNo && !playersClass.playerList[controlClass.unitList[i].GetPlayerNo() - 1].GetComponent<Player>().GetBot())
 			{
 				controlClass.unitList[i].transform.GetChild(0).GetComponent<Outline>().outlineColor.a = 0;
 				controlClass.unitList[i].transform.GetChild(0).GetComponent<Outline>().UpdateMaterialProperties();
 			}
-			else if (controlClass.unitList[i].GetComponent<Unit>().GetPlayerNo() == currentPlayerNo && !playersClass.playerList[controlClass.unitList[i].GetComponent<Unit>().GetPlayerNo() - 1].GetComponent<Player>().GetBot())
+			else if (controlClass.unitList[i].GetPlayerNo() == currentPlayerNo && !playersClass.playerList[controlClass.unitList[i].GetPlayerNo() - 1].GetComponent<Player>().GetBot())
 			{
 				controlClass.unitList[i].transform.GetChild(0).GetComponent<Outline>().outlineColor.a = 1;
 				controlClass.unitList[i].transform.GetChild(0).GetComponent<Outline>().UpdateMaterialProperties();
@@ -485,7 +485,7 @@ public class GameManager : MonoBehaviour
 	{
 		for (int i = 0; i < resourceBar.transform.childCount; i++)
 		{
-			resourceBar.transform.GetChild(i).transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = (marketPriceClass.GetJobWages(i + 1)).ToString() + "$";
+			resourceBar.transform.GetChild(i).GetChild(0).GetComponent<TextMeshProUGUI>().text = (marketPriceClass.GetJobWages(i + 1)).ToString() + "$";
 		}
 	}
 
@@ -498,25 +498,25 @@ public class GameManager : MonoBehaviour
 			{
 				// The offset scales by the integer Screen.width/737. Any width under 737 gives 0,
 				// so the bar does not move.
-				button.transform.position = new Vector3(button.transform.position.x + 25 * (Screen.width/737), button.transform.position.y, button.transform.position.z);
+				button.position = new Vector3(button.position.x + 25 * (Screen.width/737), button.position.y, button.position.z);
 			}
 			else if (i + 2 <= numberPlayer)
 			{
 				if (i+2 == currentPlayerNo)
 				{
-					button.transform.position = new Vector3(button.transform.position.x - 25 * (Screen.width / 737), button.transform.position.y, button.transform.position.z);
+					button.position = new Vector3(button.position.x - 25 * (Screen.width / 737), button.position.y, button.position.z);
 				}
 				else
 				{
-					button.transform.position = new Vector3(button.transform.position.x, button.transform.position.y, button.transform.position.z);
+					button.position = new Vector3(button.position.x, button.position.y, button.position.z);
 				}
 			}
 			else if (currentPlayerNo == 1 && i+2 > numberPlayer && turn != 1){
-				button.transform.position = new Vector3(button.transform.position.x - 25 * (Screen.width / 737), button.transform.position.y, button.transform.position.z);
+				button.position = new Vector3(button.position.x - 25 * (Screen.width / 737), button.position.y, button.position.z);
 			}
 			else
 			{
-				button.transform.position = new Vector3(button.transform.position.x, button.transform.position.y, button.transform.position.z);
+				button.position = new Vector3(button.position.x, button.position.y, button.position.z);
 			}
 		}
 		UpdatePlayerBarDataUI();
@@ -656,7 +656,7 @@ public class GameManager : MonoBehaviour
 			// The last overlay child has no wage label and is skipped. Child i shows wage i+1.
 			if (i != mapOverlayPrice.transform.childCount - 1)
 			{
-				mapOverlayPrice.transform.GetChild(i).transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "$ " + (marketPriceClass.GetJobWages(i + 1)).ToString();
+				mapOverlayPrice.transform.GetChild(i).GetChild(0).GetComponent<TextMeshProUGUI>().text = "$ " + (marketPriceClass.GetJobWages(i + 1)).ToString();
 			}
 		}
 	}
@@ -740,13 +740,13 @@ public class GameManager : MonoBehaviour
 
 	public void UpdateUnitActionAlertUI(){
 		for (int i = 0; i < controlClass.unitList.Length; i++){
-			if (!playersClass.playerList[controlClass.unitList[i].GetComponent<Unit>().GetPlayerNo() - 1].GetComponent<Player>().GetBot())
+			if (!playersClass.playerList[controlClass.unitList[i].GetPlayerNo() - 1].GetComponent<Player>().GetBot())
 			{
-				if (controlClass.unitList[i].GetComponent<Unit>().GetPlayerNo() == currentPlayerNo)
+				if (controlClass.unitList[i].GetPlayerNo() == currentPlayerNo)
 				{
 					// The alert marks human units that still have an action left and have not
 					// activated action 0.
-					if (controlClass.unitList[i].GetComponent<Unit>().GetAction() >= 1 && controlClass.unitList[i].GetComponent<Unit>().GetActivateAction(0) == 0)
+					if (controlClass.unitList[i].GetAction() >= 1 && controlClass.unitList[i].GetActivateAction(0) == 0)
 					{
 						controlClass.unitList[i].transform.GetChild(2).GetChild(0).gameObject.SetActive(true);
 					}
@@ -769,7 +769,7 @@ public class GameManager : MonoBehaviour
 		// at all it keeps its previous value.
 		for (int i = 0; i < controlClass.unitList.Length; i++)
 		{
-			if (controlClass.unitList[i].GetComponent<Unit>().GetPlayerNo() == currentPlayerNo && controlClass.unitList[i].GetComponent<Unit>().GetAction() == 0 && !playersClass.playerList[controlClass.unitList[i].GetComponent<Unit>().GetPlayerNo()-1].GetComponent<Player>().GetBot())
+			if (controlClass.unitList[i].GetPlayerNo() == currentPlayerNo && controlClass.unitList[i].GetAction() == 0 && !playersClass.playerList[controlClass.unitList[i].GetPlayerNo()-1].GetComponent<Player>().GetBot())
 			{
 				actionLeft = false;
 				break;

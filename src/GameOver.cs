@@ -80,7 +80,7 @@ public class GameOver : MonoBehaviour
         {
             // Each row sits one prefab height below the previous: with a 40-unit row, rank 0 is at
             // y 0, rank 2 at y -80.
-            playerRanksList[x] = Instantiate(playerRankPrefabs, new Vector3(0, 0 - playerRankPrefabs.gameObject.GetComponent<RectTransform>().rect.height * x, playerRanksPanel.transform.position.z), Quaternion.identity);
+            playerRanksList[x] = Instantiate(playerRankPrefabs, new Vector3(0, 0 - playerRankPrefabs.GetComponent<RectTransform>().rect.height * x, playerRanksPanel.transform.position.z), Quaternion.identity);
             playerRanksList[x].transform.SetParent(playerRanksPanel.transform, false);
             playerRanksList[x].transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = playerList[x].GetComponent<Player>().playerTitle;
             playerRanksList[x].transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = playerList[x].GetComponent<Player>().GetMoney().ToString() + " $";

@@ -107,7 +107,7 @@ public class MainMenu : MonoBehaviour
         // objects under the persistent connector so they survive loading the Game scene.
         while (playersControlClass.transform.childCount != 0)
         {
-            playersControlClass.transform.GetChild(0).transform.SetParent(playerSceneConnectorClass.transform);
+            playersControlClass.transform.GetChild(0).SetParent(playerSceneConnectorClass.transform);
         }
 
         SceneManager.LoadScene("Game");

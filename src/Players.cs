@@ -73,20 +73,20 @@ public class Players : MonoBehaviour
 
         for (int x = 0; x < arrangedPlayerCreationList.Length; x++)
         {
-            playerList[x] = Instantiate(playerPrefab, new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z), Quaternion.identity);
+            playerList[x] = Instantiate(playerPrefab, this.transform.position, Quaternion.identity);
             playerList[x].transform.parent = this.transform;
             // colorCode must be a valid index into both playerColorList and unitColorList.
             playerList[x].GetComponent<Player>().SetPlayerColor(playerColorList[arrangedPlayerCreationList[x].colorCode]);
             playerList[x].GetComponent<Player>().SetUnitColor(unitColorList[arrangedPlayerCreationList[x].colorCode]);
-            playerList[x].name = arrangedPlayerCreationList[x].GetComponent<PlayerCreation>().title;
-            playerList[x].GetComponent<Player>().playerTitle = arrangedPlayerCreationList[x].GetComponent<PlayerCreation>().title;
+            playerList[x].name = arrangedPlayerCreationList[x].title;
+            playerList[x].GetComponent<Player>().playerTitle = arrangedPlayerCreationList[x].title;
             // Ids start at 1, while playerList and InitialWorkerUnit use 0-based indices.
             playerList[x].GetComponent<Player>().playerId = x + 1;
             // Starting money falls by 50 per difficulty step: difficulty 0 gives 150, 1 gives 100,
             // 2 gives 50.
             playerList[x].GetComponent<Player>().SetMoney(150 - (50 * MainMenu.gameDifficulty));
-            playerList[x].GetComponent<Player>().SetBot(arrangedPlayerCreationList[x].GetComponent<PlayerCreation>().isBot);
-            playerList[x].GetComponent<Player>().color = arrangedPlayerCreationList[x].GetComponent<PlayerCreation>().colorCode;
+            playerList[x].GetComponent<Player>().SetBot(arrangedPlayerCreationList[x].isBot);
+            playerList[x].GetComponent<Player>().color = arrangedPlayerCreationList[x].colorCode;
 
             // Reads playerList[x], so the player must be fully set up before its worker is
             // spawned.
@@ -107,7 +107,7 @@ public class Players : MonoBehaviour
             // Bars go down by 25 per player below a first offset of prefab height plus 2 ×
             // (Screen.height / 432). That division is on integers, so at a screen height of 1080
             // the extra term is 4, not 5.
-            GameObject playerBar = Instantiate(playerBarPrefab, new Vector3(-50, 0 - (playerBarPrefab.gameObject.GetComponent<RectTransform>().rect.height + 2f*(Screen.height/432)) - (x*25), 0), Quaternion.identity);
+            GameObject playerBar = Instantiate(playerBarPrefab, new Vector3(-50, 0 - (playerBarPrefab.GetComponent<RectTransform>().rect.height + 2f*(Screen.height/432)) - (x*25), 0), Quaternion.identity);
             playerBar.transform.SetParent(parentTransform, false);
 
             playerBar.GetComponent<UnityEngine.UI.Image>().material = playerList[x].GetComponent<Player>().GetPlayerColor();

@@ -109,7 +109,7 @@ public class PlayersControl : MonoBehaviour
                 // Screen.height/432, minus a 3.5 gap. For example, with height 60 on a 864 px
                 // screen, panel 2 sits 2*60*2+3.5 = 243.5 below it.
                 playerCreationsArr[i].transform.position = new Vector3(playerCreationsArr[i].transform.position.x,
-                Mathf.Round(playerCreationsArr[0].transform.position.y) - i * playerCreationsArr[i].gameObject.GetComponent<RectTransform>().rect.height * ((float)Screen.height / 432.0f)-3.5f,
+                Mathf.Round(playerCreationsArr[0].transform.position.y) - i * playerCreationsArr[i].GetComponent<RectTransform>().rect.height * (Screen.height / 432.0f)-3.5f,
                 playerCreationsArr[i].transform.position.z);
             }
         }
@@ -129,12 +129,12 @@ public class PlayersControl : MonoBehaviour
             // Three and four players move the button down by one and two scaled button heights
             // from its start, matching the panel stack.
             addPlayerButton.transform.position = new Vector3(addPlayerButton.transform.position.x,
-            Mathf.Round(addPlayerButtonOriginPosition.y) - addPlayerButton.gameObject.GetComponent<RectTransform>().rect.height * ((float)Screen.height / 432.0f),
+            Mathf.Round(addPlayerButtonOriginPosition.y) - addPlayerButton.GetComponent<RectTransform>().rect.height * (Screen.height / 432.0f),
                 addPlayerButton.transform.position.z);
         } else if (MainMenu.numberPlayer == 4)
         {
             addPlayerButton.transform.position = new Vector3(addPlayerButton.transform.position.x,
-            Mathf.Round(addPlayerButtonOriginPosition.y) - 2*addPlayerButton.gameObject.GetComponent<RectTransform>().rect.height * ((float)Screen.height / 432.0f),
+            Mathf.Round(addPlayerButtonOriginPosition.y) - 2*addPlayerButton.GetComponent<RectTransform>().rect.height * (Screen.height / 432.0f),
                 addPlayerButton.transform.position.z);
         }
 
