@@ -245,16 +245,6 @@ public class GameManager : MonoBehaviour
 		actionPanel.SetActive(false);
 		controlClass.allowsControl = false;
 
-		// Highest head count among job regions 1 and up, with ties taking the later region.
-		// Nothing later in this method reads it.
-		int max = 0;
-		for (int i = 1; i < controlClass.jobRegions.locationRegion.Length; i++){
-			int people = controlClass.jobRegions.locationRegion[i].GetComponent<Region>().GetAmountOfPeople();
-			if (max <= people){
-				max = people;
-			}
-		}
-
 		// Distinct regions that hold at least one unit of the current player. Only these regions
 		// pay out and take the full wage drop this turn.
 		List<int> unitCurrentRegionList = new List<int>();

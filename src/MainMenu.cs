@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using TMPro;
-using System.Collections.Generic;
 
 public class MainMenu : MonoBehaviour
 {
@@ -98,9 +97,7 @@ public class MainMenu : MonoBehaviour
     public void StartGame()
     {
 
-        // The new empty list is replaced at once; the connector ends up sharing the same list
-        // instance as PlayersControl.
-        PlayerSceneConnector.playerCreationsList = new List<PlayerCreation>();
+        // The connector shares the same list instance as PlayersControl.
         PlayerSceneConnector.playerCreationsList = PlayersControl.playerCreationsList;
 
         // Always moves child 0, since reparenting removes it from this list; it moves the creation
