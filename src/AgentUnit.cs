@@ -53,7 +53,7 @@ public class AgentUnit : Agent
                 max = wages[0];
                 min = wages[0];
                 max_id = 0;
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < wages.Length; i++)
                 {
                     // Using <= sends ties to the later region in max_id.
                     if (max <= wages[i])
@@ -90,7 +90,7 @@ public class AgentUnit : Agent
                 max = wages[0];
                 min = wages[0];
                 max_id = 0;
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < wages.Length; i++)
                 {
                     if (max <= wages[i])
                     {
